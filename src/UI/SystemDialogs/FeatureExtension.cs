@@ -43,5 +43,29 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 hostObject.UnregisterCallExtensionMethod(Exports.PdmShowSystemDialog);
             }
         }
+
+        /// <summary>
+        /// Shows the system dialog named by sArgument (a name or a log path) for the object.
+        /// </summary>
+        /// <returns>The DialogResult as int; -1 for an unknown dialog.</returns>
+        private int PdmShowSystemDialog(uint hEddObject, string sArgument)
+        {
+            DialogManager dialogManager = DialogManager.GetInstance();
+            DialogObject dialogObject = dialogManager.CreateDialogObject(sArgument, hEddObject);
+            if(dialogObject == null)
+            {
+                TraceWrapper.TraceError("FeatureExtension.PdmShowSystemDialog", "unknown dialog {0}", sArgument);
+                return -1;
+            }
+
+            try
+            {
+                return (int)dialogObject.Show();
+            }
+            finally
+            {
+                dialogManager.DeleteDialogObject(dialogObject);
+            }
+        }
     }
 }
