@@ -49,6 +49,9 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
         static Catalog()
         {
             AddSystemDialogs();
+            AddCommandDialogs();
+            AddNetwork();
+            AddDevice();
         }
 
         private static EddDescription Component(string path)
