@@ -52,6 +52,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             AddCommandDialogs();
             AddNetwork();
             AddDevice();
+            AddViewDialogs();
         }
 
         private static EddDescription Component(string path)
