@@ -19,6 +19,8 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             device.Variable("PDM_Diag_Rule_Message", VT_TYPES.VT_ASCII, string.Empty, "Diagnosis message", "Device.Diag.Message");
             device.Variable("PDM_Diag_Status_TimeStamp", VT_TYPES.VT_ASCII, string.Empty, "Diagnosis time", "Device.Diag.Timestamp");
             device.Variable("WriteProtection", VT_TYPES.VT_BOOLEAN, false, "Write protection", "Pdm.Device.App.Ident.ProjectSpecificWriteProtection");
+            device.Menu("menu_Calibration", "Calibration", null, "PV", "Damping");
+            device.Method("method_ZeroTrim", "Zero trim", null, null);
             return device;
         }
     }

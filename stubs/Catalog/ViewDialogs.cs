@@ -23,7 +23,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             comment.Variable("var_Caption", VT_TYPES.VT_ASCII, "Comment", "Caption");
             comment.Variable("var_Action", VT_TYPES.VT_INTEGER32, 0, "Action");
             comment.Variable("var_UserComment", VT_TYPES.VT_ASCII, string.Empty, "Comment");
-            comment.Menu("menu_Dialog", "Comment", "PDM.System.Dialog", "var_UserComment");
+            comment.Menu("menu_Dialog", "Comment", "PDM.System.Dialog", "var_UserComment").TitleVariable = "var_Caption";
 
             Dictionary["export"] = "Export";
             Dictionary["import"] = "Import";
@@ -51,9 +51,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
         /// <summary>Shows the menu over the comment, with the caption as its title.</summary>
         private static int ChangeLogUserComment(uint hDialog)
         {
-            var menu = EddItem.Create("menu_Dialog", hDialog);
-            CEddlApiWrapper.EDDL_SetAttrValue(((IEddItemBase)menu).EddlItem, EDDL_ATTRID.EDDL_ATTR_LABEL, Get(hDialog, "var_Caption"), hDialog);
-            return Answered(hDialog, UIFactory.GetInstance().CreateForm(menu, (IWin32Window)null).DialogResult);
+            return Answered(hDialog, UIFactory.GetInstance().CreateForm(EddItem.Create("menu_Dialog", hDialog), (IWin32Window)null).DialogResult);
         }
     }
 }

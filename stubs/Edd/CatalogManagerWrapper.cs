@@ -53,6 +53,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             AddNetwork();
             AddDevice();
             AddViewDialogs();
+            AddBuiltinDialogs();
         }
 
         private static EddDescription Component(string path)

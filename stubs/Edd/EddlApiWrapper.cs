@@ -79,6 +79,10 @@ namespace Siemens.Automation.Edd.Base.EddlApiWrapper
         public string CountVariable;
         /// <summary>A menu's variable that closes its form after that many seconds.</summary>
         public string CloseAfterVariable;
+        /// <summary>A menu's variable whose value is the title of its form.</summary>
+        public string TitleVariable;
+        /// <summary>Says for an object whether the item is shown; null when it always is.</summary>
+        public Func<uint, bool> Validity;
         public Func<uint, int> Body;
 
         public VT_TYPES Type => (VT_TYPES)Attributes[EDDL_ATTRID._TYPE];

@@ -26,7 +26,12 @@ namespace Siemens.Automation.Pdm.UI.Factory
         {
             CEddOMApiWrapper.EDD_StartTransaction(menu.EddOmObject, ref m_View);
             var item = CEddlApiWrapper.Item(menu.EddlItem);
-            Text = Convert.ToString(CEddlApiWrapper.EDDL_GetAttrValue(menu.EddlItem, EDDL_ATTRID.EDDL_ATTR_LABEL, m_View));
+            object title = CEddlApiWrapper.EDDL_GetAttrValue(menu.EddlItem, EDDL_ATTRID.EDDL_ATTR_LABEL, m_View);
+            if(item.TitleVariable != null)
+            {
+                CEddOMApiWrapper.EDD_GetAttribute(m_View, item.TitleVariable, ref title);
+            }
+            Text = Convert.ToString(title);
             var layout = new TableLayoutPanel { ColumnCount = 2, Dock = DockStyle.Fill, AutoScroll = true };
             Controls.Add(layout);
             foreach(var variable in Variables(item))
@@ -36,12 +41,13 @@ namespace Siemens.Automation.Pdm.UI.Factory
 
             var buttonPanel = new FlowLayoutPanel { Dock = DockStyle.Bottom, Height = 40, FlowDirection = FlowDirection.RightToLeft };
             Controls.Add(buttonPanel);
+            object abortContext = false;
+            CEddOMApiWrapper.EDD_GetAttribute(m_View, "var_ContextAbortMethod", ref abortContext);
+            bool cancel = bAllowCancel && !Convert.ToBoolean(abortContext);
             if(buttons == null)
             {
-                object abortContext = false;
-                CEddOMApiWrapper.EDD_GetAttribute(m_View, "var_ContextAbortMethod", ref abortContext);
                 buttons = new List<IFormButton> { new Basics.Forms.FormButton { ActionResult = ActionResult.Ok, Text = "OK" } };
-                if(bAllowCancel && !Convert.ToBoolean(abortContext))
+                if(cancel)
                 {
                     buttons.Add(new Basics.Forms.FormButton { ActionResult = ActionResult.Cancel, Text = "Cancel" });
                 }
@@ -53,7 +59,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
                 button.Click += (sender, e) => Answer(target);
                 buttonPanel.Controls.Add(button);
             }
-            ControlBox = bAllowCancel && buttons.Any(b => b.ActionResult == ActionResult.Cancel);
+            ControlBox = cancel;
             Width = 520;
             Height = 120 + 30 * m_Fields.Count;
             StartPosition = FormStartPosition.CenterScreen;
@@ -73,7 +79,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
         /// </summary>
         private IEnumerable<string> Variables(EddlItem item)
         {
-            foreach(var child in CEddlApiWrapper.EDDL_GetChildren(item.Handle, m_View).Select(CEddlApiWrapper.Item))
+            foreach(var child in CEddlApiWrapper.EDDL_GetChildren(item.Handle, m_View).Select(CEddlApiWrapper.Item).Where(c => c.Validity?.Invoke(m_View) ?? true))
             {
                 switch(child.ClassId)
                 {
