@@ -4,13 +4,14 @@ using System.Threading.Tasks;
 using System.Windows.Forms;
 using Siemens.Automation.Edd.Base.EddBuiltinsWrapper;
 using Siemens.Automation.Edd.Base.EddlApiWrapper;
+using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using Siemens.Automation.Pdm.Common.EddAccess;
 using Xunit;
 using static SystemDialogs.Tests.CommandInterfaceTests;
 
 namespace SystemDialogs.Tests
 {
-    public class BuiltinDialogTests
+    public class BuiltinDialogTests : FormTests
     {
         private const string Title = "Zero trim";
         private readonly uint m_Device = Create(Device, "FT301");
@@ -23,17 +24,16 @@ namespace SystemDialogs.Tests
         }
 
         /// <summary>Calls the builtin while answering its message box, and gives the result and the text shown.</summary>
-        private async Task<Tuple<int, string>> Answered(string builtin, string button, string[] inNames, object[] inValues, string caption = Title)
+        private async Task<Tuple<int, string>> Answered(string builtin, string button, string[] inNames, object[] inValues)
         {
-            string shown = null;
-            var answer = UiDriver.Answer(caption, form =>
-            {
-                shown = UiDriver.MessageText(form);
-                UiDriver.Click(form, button);
-            });
+            var shown = UiDriver.AnswerMessageBox(Title, button);
             int result = Call(builtin, inNames, inValues);
-            await answer;
-            return Tuple.Create(result, shown);
+            return Tuple.Create(result, await shown);
+        }
+
+        private int Item(string name)
+        {
+            return (int)CEddlApiWrapper.EDDL_GetObject(EddManager.GetMetaRoot(m_Device), name, m_Device);
         }
 
         [Fact]
@@ -85,16 +85,10 @@ namespace SystemDialogs.Tests
         [Fact]
         public async Task AnUnknownBuiltinListsItsArguments()
         {
-            string shown = null;
-            var answer = UiDriver.Answer(Title + " - get_more", form =>
-            {
-                shown = UiDriver.MessageText(form);
-                UiDriver.Click(form, "OK");
-            });
+            var shown = UiDriver.AnswerMessageBox(Title + " - get_more", "OK");
             Assert.Equal(0, Call("get_more", new[] { "prompt" }, new object[] { "x" }, new[] { "value" }, new object[] { null }));
-            await answer;
-            Assert.Contains("prompt = x", shown);
-            Assert.Contains("value = ???", shown);
+            Assert.Contains("prompt = x", await shown);
+            Assert.Contains("value = ???", await shown);
         }
 
         [Fact]
@@ -162,7 +156,7 @@ namespace SystemDialogs.Tests
         [Fact]
         public async Task MenuDisplayReturnsThePressedButton()
         {
-            int menu = (int)CEddlApiWrapper.EDDL_GetObject(EddManager.GetMetaRoot(m_Device), "menu_Calibration", m_Device);
+            int menu = Item("menu_Calibration");
             var answer = UiDriver.Answer("Calibration", form => UiDriver.Click(form, "Span"));
             Assert.Equal(0, Call("MenuDisplay", new[] { "menu", "option_list" }, new object[] { menu, "Zero;Span" }, new[] { "selection" }, new object[] { -1 }));
             await answer;
@@ -181,6 +175,69 @@ namespace SystemDialogs.Tests
             answer = UiDriver.Answer(Title, form => UiDriver.Click(form, "Cancel"));
             Assert.Equal(0, Call("delayfor", new[] { "prompt", "duration" }, new object[] { "Wait", 30 }));
             await answer;
+        }
+
+        [Fact]
+        public async Task DisplayShowsTheVariablesWithTheDevicesValues()
+        {
+            Set(Online(m_Device), "PV", 9.5f);
+            Set(Online(m_Device), "TAG", "FT-401");
+            var answer = UiDriver.Answer(Title, form => UiDriver.Field(form, "PV").Text == "9.5", form =>
+            {
+                Assert.Equal("Values", UiDriver.Field(form, "var_PDM_Prompt").Text);
+                Assert.Equal("FT-401", UiDriver.Field(form, "TAG").Text);
+                UiDriver.Click(form, "OK");
+            });
+
+            Assert.Equal(0, Call("display", new[] { "prompt", "ids" }, new object[] { "Values", new[] { Item("PV"), Item("TAG") } }));
+            await answer;
+        }
+
+        [Fact]
+        public async Task DisplayDynamicsRebuildsThePromptWhenADeviceValueChanges()
+        {
+            int notifies = CEddOMApiWrapper.EDD_GetAttributeChangedNotifyCount();
+            Set(Online(m_Device), "PV", 2.5f);
+            var answer = UiDriver.Answer(Title, form => UiDriver.Field(form, "Builtin_prompt").Text == "Pressure 2.5 bar", form =>
+                Set(Online(m_Device), "PV", 3.25f));
+            var changed = UiDriver.Answer(Title, form => UiDriver.Field(form, "Builtin_prompt").Text == "Pressure 3.3 bar", form =>
+                UiDriver.Click(form, "OK"));
+
+            Assert.Equal(0, Call("display_dynamics", new[] { "prompt", "ids", "objects" }, new object[] { "Pressure %[.1f]{0} bar", new[] { Item("PV") }, null }));
+            await answer;
+            await changed;
+            Assert.Equal(3.25f, Get(m_Device, "PV"));
+            Assert.Equal(notifies, CEddOMApiWrapper.EDD_GetAttributeChangedNotifyCount());
+
+            answer = UiDriver.Answer(Title, form => UiDriver.Click(form, "Cancel"));
+            Assert.Equal(-2, Call("display_dynamics", new[] { "prompt", "ids", "objects" }, new object[] { "Pressure %[.1f]{0} bar", new[] { Item("PV") }, null }));
+            await answer;
+        }
+
+        [Fact]
+        public async Task TheEditedValueReachesDeviceAndObjectUnlessCancelled()
+        {
+            Set(m_Device, "PV", 1.5f);
+            var answer = UiDriver.Answer(Title, form =>
+            {
+                Assert.Equal("1.5", UiDriver.Field(form, "var_PDM_Edit_float").Text);
+                UiDriver.Field(form, "var_PDM_Edit_float").Text = "6.5";
+                UiDriver.Click(form, "OK");
+            });
+            Assert.Equal(0, Call("get_dev_var_value", new[] { "prompt", "device_var" }, new object[] { "New value?", "PV" }));
+            await answer;
+            Assert.Equal(6.5f, Get(m_Device, "PV"));
+            Assert.Equal(6.5f, Get(Online(m_Device), "PV"));
+
+            answer = UiDriver.Answer(Title, form =>
+            {
+                UiDriver.Field(form, "var_PDM_Edit_double").Text = "0.9";
+                UiDriver.Click(form, "Cancel");
+            });
+            Assert.Equal(-2, Call("edit_device_value", new[] { "prompt", "var" }, new object[] { "Damping?", new[] { Item("Damping") } }));
+            await answer;
+            Assert.Equal(0.0, Get(m_Device, "Damping"));
+            Assert.Equal(0.0, Get(Online(m_Device), "Damping"));
         }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace SystemDialogs.Tests
 {
-    public class SystemDialogTests
+    public class SystemDialogTests : FormTests
     {
         private static string ComponentPath(uint hEddObject)
         {

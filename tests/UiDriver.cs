@@ -8,6 +8,18 @@ using System.Windows.Forms;
 namespace SystemDialogs.Tests
 {
     /// <summary>
+    /// Tests that show forms. No form installs its synchronization context on the test's thread,
+    /// where an awaiting test would wait to be resumed by a message loop that no longer runs.
+    /// </summary>
+    public abstract class FormTests
+    {
+        static FormTests()
+        {
+            WindowsFormsSynchronizationContext.AutoInstall = false;
+        }
+    }
+
+    /// <summary>
     /// Answers the real windows as a person would: from a background thread it waits for a
     /// window, then fills its controls and clicks its buttons on the window's own thread.
     /// </summary>
@@ -18,13 +30,19 @@ namespace SystemDialogs.Tests
         /// <summary>Waits for an open window with that caption and answers it; closes every window when none comes.</summary>
         public static Task Answer(string caption, Action<Form> answer)
         {
+            return Answer(caption, form => true, answer);
+        }
+
+        /// <summary>Answers the window once it is ready.</summary>
+        public static Task Answer(string caption, Func<Form, bool> ready, Action<Form> answer)
+        {
             return Task.Run(() =>
             {
                 var until = DateTime.Now.AddMilliseconds(TimeoutMilliseconds);
                 while(DateTime.Now < until)
                 {
                     var form = OpenForms().FirstOrDefault(f => f.Text == caption);
-                    if(form != null)
+                    if(form != null && (bool)form.Invoke(ready, form))
                     {
                         Thread.Sleep(200);
                         form.Invoke((Action)(() => answer(form)));
@@ -38,6 +56,18 @@ namespace SystemDialogs.Tests
                 }
                 throw new TimeoutException("No window " + caption);
             });
+        }
+
+        /// <summary>Answers a message box with the button and gives the text it showed.</summary>
+        public static async Task<string> AnswerMessageBox(string caption, string button)
+        {
+            string shown = null;
+            await Answer(caption, form =>
+            {
+                shown = MessageText(form);
+                Click(form, button);
+            });
+            return shown;
         }
 
         public static Form[] OpenForms()

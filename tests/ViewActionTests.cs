@@ -10,7 +10,7 @@ using static SystemDialogs.Tests.CommandInterfaceTests;
 
 namespace SystemDialogs.Tests
 {
-    public class ViewActionTests
+    public class ViewActionTests : FormTests
     {
         private readonly ViewActionManager m_Manager = new ViewActionManager();
         private readonly List<Tuple<string, int, ProgressResult>> m_Progress = new List<Tuple<string, int, ProgressResult>>();
@@ -33,17 +33,11 @@ namespace SystemDialogs.Tests
         [Fact]
         public async Task AcknowledgmentShowsCaptionAndPromptAndFailsOnCancel()
         {
-            string shown = null;
-            var answer = UiDriver.Answer("Check", form =>
-            {
-                shown = UiDriver.MessageText(form);
-                UiDriver.Click(form, "OK");
-            });
+            var shown = UiDriver.AnswerMessageBox("Check", "OK");
             Assert.Equal(mEDD_STATUS.mEDDSTATUS_OK, m_Manager.PdmShowAcknowledgment("Check", "Continue?"));
-            await answer;
-            Assert.Equal("Continue?", shown);
+            Assert.Equal("Continue?", await shown);
 
-            answer = UiDriver.Answer("Check", form => UiDriver.Click(form, "Cancel"));
+            var answer = UiDriver.Answer("Check", form => UiDriver.Click(form, "Cancel"));
             Assert.True(m_Manager.PdmShowAcknowledgment("Check", "Continue?") < 0);
             await answer;
         }
@@ -51,26 +45,15 @@ namespace SystemDialogs.Tests
         [Fact]
         public async Task PriorityCheckListsAtMostTenNames()
         {
-            string shown = null;
-            var answer = UiDriver.Answer("Export", form =>
-            {
-                shown = UiDriver.MessageText(form);
-                UiDriver.Click(form, "OK");
-            });
+            var shown = UiDriver.AnswerMessageBox("Export", "OK");
             var names = string.Join(";", Enumerable.Range(1, 12).Select(i => "TT" + i)) + ";";
             Assert.Equal(mEDD_STATUS.mEDDSTATUS_OK, m_Manager.PdmPriorityCheckAskForContinue(ViewActionManager.Command.PdmObjectExport, names));
-            await answer;
             var expected = string.Concat(Enumerable.Range(1, 10).Select(i => "TT" + i + Environment.NewLine)) + "..." + Environment.NewLine;
-            Assert.Equal("Prioritized objects were found:\n" + expected + "\nDo you want to continue?", shown);
+            Assert.Equal("Prioritized objects were found:\n" + expected + "\nDo you want to continue?", await shown);
 
-            answer = UiDriver.Answer("Load to PC", form =>
-            {
-                shown = UiDriver.MessageText(form);
-                UiDriver.Click(form, "OK");
-            });
+            shown = UiDriver.AnswerMessageBox("Load to PC", "OK");
             Assert.Equal(mEDD_STATUS.mEDDSTATUS_OK, m_Manager.PdmPriorityCheckAskForContinue(ViewActionManager.Command.PdmObjectLoadToPC, "TT1"));
-            await answer;
-            Assert.Equal("A prioritized object was found:\nTT1" + Environment.NewLine + "\nDo you want to continue?", shown);
+            Assert.Equal("A prioritized object was found:\nTT1" + Environment.NewLine + "\nDo you want to continue?", await shown);
         }
 
         [Fact]

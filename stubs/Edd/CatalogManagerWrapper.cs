@@ -51,7 +51,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             AddSystemDialogs();
             AddCommandDialogs();
             AddNetwork();
-            AddDevice();
+            AddDeviceBuiltins(AddDevice());
             AddViewDialogs();
             AddBuiltinDialogs();
         }

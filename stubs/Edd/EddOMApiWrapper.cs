@@ -488,6 +488,15 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
             return (int)mEDD_STATUS.EDD_STS_OK;
         }
 
+        /// <summary>The number of attribute-changed notifications registered.</summary>
+        public static int EDD_GetAttributeChangedNotifyCount()
+        {
+            lock(s_Sync)
+            {
+                return s_AttributeNotifies.Count;
+            }
+        }
+
         public static int EDD_RegisterCreateObjectNotify(DLG_CreateObjectNotify callback)
         {
             lock(s_Sync)
