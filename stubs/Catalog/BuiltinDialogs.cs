@@ -27,7 +27,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
 
         private static void AddBuiltinDialogs()
         {
-            var editNames = s_EditTypes.Select(t => "var_EditValue_" + t.ToString().Substring(3).ToLowerInvariant()).ToArray();
+            var editNames = s_EditTypes.Select(t => EditVariable("var_EditValue_", t)).ToArray();
             var local = BuiltinDialog("pdm_BuiltinDialog__GET_LOCAL_VAR_VALUE", new[] { "var_Prompt", "var_OldValue" }.Concat(editNames).ToArray());
             local.Variable("var_Type", VT_TYPES.VT_INTEGER32, (int)VT_TYPES.VT_ASCII, "Type");
             local.Variable("var_OldValue", VT_TYPES.VT_ASCII, string.Empty, "Old value", handling: EDDL_HANDLING.r_READ);

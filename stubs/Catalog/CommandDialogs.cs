@@ -146,7 +146,8 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
         /// <summary>The object's variables of that kind, told apart by their purpose.</summary>
         private static IEnumerable<string> Values(uint h, Kind kind)
         {
-            if(Path(h) == null || !Components.TryGetValue(Path(h), out var description))
+            string path = Path(h);
+            if(path == null || !Components.TryGetValue(path, out var description))
             {
                 return new string[0];
             }

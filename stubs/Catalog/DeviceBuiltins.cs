@@ -11,9 +11,10 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
     {
         private const int DISPLAY_SLOTS = 8;
 
-        private static string EditVariable(VT_TYPES type)
+        /// <summary>The name of the edit variable for the type, such as var_PDM_Edit_float.</summary>
+        private static string EditVariable(string prefix, VT_TYPES type)
         {
-            return "var_PDM_Edit_" + type.ToString().Substring(3).ToLowerInvariant();
+            return prefix + type.ToString().Substring(3).ToLowerInvariant();
         }
 
         private static void AddDeviceBuiltins(EddDescription device)
@@ -34,7 +35,7 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
             var entries = new System.Collections.Generic.List<string> { "var_PDM_Prompt" };
             foreach(var type in s_EditTypes)
             {
-                string name = EditVariable(type);
+                string name = EditVariable("var_PDM_Edit_", type);
                 device.Variable(name, type, null, "Value", handling: EDDL_HANDLING.r_READ).Validity = h => Convert.ToString(Get(h, "var_PDM_EditVariable")) == name;
                 entries.Add(name);
             }
@@ -52,15 +53,14 @@ namespace Siemens.Automation.Edd.Base.CatalogManagerWrapper
         /// </summary>
         private static int AddItem(uint hEddObject)
         {
-            IntPtr root = IntPtr.Zero;
-            CEddOMApiWrapper.EDD_GetEDDRoot(hEddObject, ref root);
+            IntPtr root = Pdm.Common.EddAccess.EddManager.GetMetaRoot(hEddObject);
             var oldValue = CEddlApiWrapper.EDDL_GetObject(root, "var_PDM_OldValue", hEddObject);
             var variable = CEddlApiWrapper.Item(CEddlApiWrapper.EDDL_GetObject(root, Convert.ToString(CEddlApiWrapper.EDDL_GetAttrValue(oldValue, EDDL_ATTRID._DEFAULT_VALUE, hEddObject)), hEddObject));
             if(variable?.ClassId != EDDL_CLASSID.CLASSID_VARIABLE)
             {
                 return (int)mEDD_STATUS.EDD_STS_ERR_ARGUMENT;
             }
-            return CEddOMApiWrapper.EDD_SetAttribute(hEddObject, "var_PDM_EditVariable", EditVariable(variable.Type == VT_TYPES.VT_ENUMERATED ? VT_TYPES.VT_INTEGER32 : variable.Type));
+            return CEddOMApiWrapper.EDD_SetAttribute(hEddObject, "var_PDM_EditVariable", EditVariable("var_PDM_Edit_", variable.Type == VT_TYPES.VT_ENUMERATED ? VT_TYPES.VT_INTEGER32 : variable.Type));
         }
     }
 }

@@ -114,6 +114,13 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
             return (o != null && (o.Type & mEDD_OBJECTTYPE.EDD_TRANSACTION_OBJECT) != 0) ? o.Offline : 0;
         }
 
+        /// <summary>The object itself, or for a transaction view the object it shows.</summary>
+        private static uint Shown(uint h)
+        {
+            uint viewed = ViewedObject(h);
+            return viewed != 0 ? viewed : h;
+        }
+
         private static uint NewObject(EddObject o)
         {
             uint h;
@@ -250,7 +257,7 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
         /// <summary>The object that holds the device's values of the object (or of the object a view shows).</summary>
         public static int EDD_GetOnlineObject(uint hEddObject, ref uint hOnline)
         {
-            uint h = ViewedObject(hEddObject) != 0 ? ViewedObject(hEddObject) : hEddObject;
+            uint h = Shown(hEddObject);
             var o = Find(h);
             if(o == null)
             {
@@ -273,7 +280,7 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
 
         public static int EDD_GetOfflineObject(uint hEddObject, ref uint hOffline)
         {
-            uint h = ViewedObject(hEddObject) != 0 ? ViewedObject(hEddObject) : hEddObject;
+            uint h = Shown(hEddObject);
             var o = Find(h);
             if(o == null)
             {
@@ -377,9 +384,9 @@ namespace Siemens.Automation.Edd.Base.EddOMApiWrapper
         public static int EDD_GetAttributeBasicPersistent(uint hEddObject, string sName, ref object value)
         {
             uint h = hEddObject;
-            while(ViewedObject(h) != 0)
+            while(Shown(h) != h)
             {
-                h = ViewedObject(h);
+                h = Shown(h);
             }
             return EDD_GetAttribute(h, sName, ref value);
         }

@@ -2,7 +2,6 @@
 // It works on a transaction view of the object, committed on OK and dropped otherwise.
 using System;
 using System.Collections.Generic;
-using System.Drawing;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -124,6 +123,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
                 field = new TextBox { ReadOnly = !writable, Multiline = variable.Type == VT_TYPES.VT_ASCII };
             }
             field.Name = name;
+            field.Tag = variable;
             field.Width = 300;
             layout.Controls.Add(new Label { Text = Convert.ToString(CEddlApiWrapper.EDDL_GetAttrValue(variable.Handle, EDDL_ATTRID.EDDL_ATTR_LABEL, m_View)), AutoSize = true });
             layout.Controls.Add(field);
@@ -153,7 +153,7 @@ namespace Siemens.Automation.Pdm.UI.Factory
             var field = m_Fields[name];
             if(field is ComboBox combo)
             {
-                var variable = CEddlApiWrapper.Item(CEddlApiWrapper.EDDL_GetObject(Common.EddAccess.EddManager.GetMetaRoot(m_View), name, m_View));
+                var variable = (EddlItem)combo.Tag;
                 string[] options = variable.Options;
                 if(variable.OptionsVariable != null)
                 {

@@ -161,12 +161,20 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         #region Meta model
 
         /// <summary>
+        /// Gets the root of the object's EDD, zero when it has none.
+        /// </summary>
+        private static IntPtr GetEddRoot(uint hEddObject)
+        {
+            IntPtr root = IntPtr.Zero;
+            return CEddOMApiWrapper.EDD_GetEDDRoot(hEddObject, ref root) < 0 ? IntPtr.Zero : root;
+        }
+
+        /// <summary>
         /// Gets the item of that name in the object's EDD.
         /// </summary>
         public static IntPtr GetMetaObject(uint hEddObject, string sName)
         {
-            IntPtr root = IntPtr.Zero;
-            CEddOMApiWrapper.EDD_GetEDDRoot(hEddObject, ref root);
+            IntPtr root = GetEddRoot(hEddObject);
             return root == IntPtr.Zero ? IntPtr.Zero : CEddlApiWrapper.EDDL_GetObject(root, sName, hEddObject);
         }
 
@@ -175,8 +183,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static string[] FindMetaObjectByPurpose(uint hEddObject, EDDL_CLASSID classId, string sPurpose)
         {
-            IntPtr root = IntPtr.Zero;
-            if(CEddOMApiWrapper.EDD_GetEDDRoot(hEddObject, ref root) < 0)
+            IntPtr root = GetEddRoot(hEddObject);
+            if(root == IntPtr.Zero)
             {
                 return new string[0];
             }
@@ -192,9 +200,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static string GetDictionaryString(string sKey, uint hEddObject, params object[] args)
         {
-            IntPtr root = IntPtr.Zero;
-            CEddOMApiWrapper.EDD_GetEDDRoot(hEddObject, ref root);
-            string text = CEddlApiWrapper.EDDL_GetDictionaryString(root, sKey);
+            string text = CEddlApiWrapper.EDDL_GetDictionaryString(GetEddRoot(hEddObject), sKey);
             if(text == null)
             {
                 return sKey;
