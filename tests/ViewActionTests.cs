@@ -135,6 +135,21 @@ namespace SystemDialogs.Tests
         }
 
         [Fact]
+        public void ProgressArrivingWhileUnregisteringIsDropped()
+        {
+            var dialog = DialogManager.GetInstance().CreateDialogObject("pdm_SystemDialog_Export");
+            uint hDialog = dialog.EddObject;
+            DLG_AttributeChangedNotify unregister = () => m_Manager.UnregisterProgressChangedNotifiy(hDialog);
+            CEddOMApiWrapper.EDD_RegisterAttributeChangedNotify(unregister, hDialog, "var_Message");
+            m_Manager.RegisterProgressChangedNotify(hDialog, OnProgress);
+
+            Set(hDialog, "var_Message", "Cancelled");
+            CEddOMApiWrapper.EDD_UnregisterAttributeChangedNotify(unregister, hDialog, "var_Message");
+            DialogManager.GetInstance().DeleteDialogObject(dialog);
+            Assert.Empty(m_Progress);
+        }
+
+        [Fact]
         public void LoadsAndDiagnosisReportTheirProgress()
         {
             uint hDevice = Create(Device, "FT203");

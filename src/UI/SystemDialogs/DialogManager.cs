@@ -408,10 +408,14 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         public void DeleteDialogObject(DialogObject dialogObject)
         {
             // Null is ignored. The object is removed from the registry before disposal while its
-            // handle is still valid, because disposal resets the handle to 0.
+            // handle is still valid, because disposal resets the handle to 0; a settings dialog
+            // that shares handle 1 with the registered one leaves that entry in place.
             if(dialogObject != null)
             {
-                s_dicDialogObject.Remove(dialogObject.EddObject);
+                if(GetDialogObject(dialogObject.EddObject) == dialogObject)
+                {
+                    s_dicDialogObject.Remove(dialogObject.EddObject);
+                }
                 dialogObject.Dispose();
             }
         }

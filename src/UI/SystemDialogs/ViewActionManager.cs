@@ -675,8 +675,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             if (Callback_ProgressInfoChangedNotify != null)
             {
                 // The callback is cleared before the three unregister calls so that a notification
-                // arriving while unregistering finds it null, as the inline note requires;
-                // Callback_ProgressValue itself does not check for null.
+                // arriving while unregistering finds it null and is dropped by Callback_ProgressValue.
                 Callback_ProgressInfoChangedNotify = null; // must be before unregistering the notify
 
                 CEddOMApiWrapper.EDD_UnregisterAttributeChangedNotify(Callback_ProgressMessage, hEddObjectDialog, ProgressInfo.MESSAGE);
@@ -712,7 +711,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             string var_OrderMessage = (string)Utilities.GetAttributeAsString(EddObjectDialog, ProgressInfo.MESSAGE);
             int var_OrderProgressValue = Convert.ToInt32(Utilities.GetAttribute(EddObjectDialog, ProgressInfo.VALUE));
             ProgressResult var_OrderResult = (ProgressResult)Convert.ToInt32(Utilities.GetAttribute(EddObjectDialog, ProgressInfo.RESULT));
-            Callback_ProgressInfoChangedNotify(var_OrderMessage, var_OrderProgressValue, var_OrderResult);
+            Callback_ProgressInfoChangedNotify?.Invoke(var_OrderMessage, var_OrderProgressValue, var_OrderResult);
        }
     }
 }
