@@ -45,7 +45,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// <summary>
         /// Workaround to prevent using a wrong object in the communication callback for builtin dialogs
         /// </summary>
-        private static uint m_eddWorkingObject;
+        private static uint s_eddWorkingObject;
         #endregion
 
         #region Constructors
@@ -70,7 +70,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// Held in a static field so the delegate handed to the cyclic read stays referenced for as
         /// long as reads may call it.
         /// </summary>
-        private static CyclicReadDelegate m_CallBack;
+        private static CyclicReadDelegate s_CallBack;
         /// <summary>
         /// Empty on purpose. Display updates arrive through DisplayDynamicsDataListener, and this
         /// method only satisfies the cyclic read's callback parameter.
@@ -192,7 +192,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                             ulong jobStandardID = 0;
                             int    iCount = 0;
                             
-                            m_CallBack = OnCommunicationDataNotify;
+                            s_CallBack = OnCommunicationDataNotify;
                             
                             CEddOMApiWrapper.EDD_SetAttribute(hObject, "var_PDM_Prompt", inArgs["prompt"].ToString());
                             CEddOMApiWrapper.EDD_SetAttribute(hObject, "var_PDM_DialogTitle", strDialogTitle);
@@ -231,7 +231,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                                 var iStartReadHandler = StartReadHandler.GetInstance();
                                 // Reading has to be running before the modal form opens so the
                                 // values are live. It is stopped only after ShowDialog returns.
-                                iStartReadHandler.AddStartCyclicRead(hObject, objVarIDs, owner, m_CallBack, 1, ref jobStandardID);
+                                iStartReadHandler.AddStartCyclicRead(hObject, objVarIDs, owner, s_CallBack, 1, ref jobStandardID);
 
                                 dlgResult = UIFactory.GetInstance().CreateForm(objDialog, null, FormType.Modal).DialogResult;
 
@@ -291,14 +291,14 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                             CEddOMApiWrapper.EDD_StartTransaction(hObject, ref dynamicsView);
                             var objVarIds = new VariableInfoContainer();
 
-                            m_CallBack = OnCommunicationDataNotify;
+                            s_CallBack = OnCommunicationDataNotify;
 
                             var dialogManager = DialogManager.GetInstance();
                             var dlgObject = dialogManager.CreateDialogObject("pdm_BuiltinDialog__display_dynamics");
 
                             // Must be set before the dialog is shown. CallbackCreateObject
                             // compares the objects it is notified about against this handle.
-                            m_eddWorkingObject = dlgObject.EddObject;
+                            s_eddWorkingObject = dlgObject.EddObject;
 
                             CEddOMApiWrapper.EDD_SetAttribute(dlgObject.EddObject,
                                 "var_DialogTitle", strDialogTitle);
@@ -392,7 +392,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                             // identical between start, stop and the wait.
                             var ownerInfo = new OwnerInfo(OwnerType.EddDialog, ulong.MaxValue);
                             var iStartReadHandler = StartReadHandler.GetInstance();
-                            iStartReadHandler.AddStartCyclicRead(dynamicsView, objVarIds, ownerInfo, m_CallBack, 1, ref jobID);
+                            iStartReadHandler.AddStartCyclicRead(dynamicsView, objVarIds, ownerInfo, s_CallBack, 1, ref jobID);
 
                             dlgResult = dlgObject.Show();
 
@@ -851,7 +851,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 var type = mEDD_OBJECTTYPE.EDD_OBJECT_UNDEFINED;
                 CEddOMApiWrapper.EDD_GetObjectType(hEddObject, ref type);
                 // Online objects are mapped to their online counterpart and all others to their
-                // offline counterpart, and that counterpart is compared with m_eddWorkingObject.
+                // offline counterpart, and that counterpart is compared with s_eddWorkingObject.
                 if ((type & mEDD_OBJECTTYPE.EDD_ONLINE_OBJECT) > 0)
                 {
                     CEddOMApiWrapper.EDD_GetOnlineObject(hEddObject, ref hObject);
@@ -863,7 +863,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
 
                 // When they match, the new object is the transaction copy of the display_dynamics
                 // dialog, and the listeners then use it.
-                if (m_eddWorkingObject == hObject)
+                if (s_eddWorkingObject == hObject)
                     DisplayDynamicsDataListener.DialogEddObject = hEddObject;
             }
         }

@@ -12,32 +12,32 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// <summary>
         /// Eddl Object of DialogTransaction
         /// </summary>
-        static uint m_DialogTransactionEddObject = 0;
+        static uint s_DialogTransactionEddObject = 0;
 
         /// <summary>
         /// Eddl Object of Builtin Callback
         /// </summary>
-        static uint m_BuiltinCallbackEddObject = 0;
+        static uint s_BuiltinCallbackEddObject = 0;
 
         /// <summary>
         /// Promt of Dialog
         /// </summary>
-        static string m_promptTemplate = null;
+        static string s_promptTemplate = null;
 
         /// <summary>
         /// OM ids of Dialog
         /// </summary>
-        static object[] m_varIds = null;
+        static object[] s_varIds = null;
 
         /// <summary>
         /// OM Objects of Dialog
         /// </summary>
-        static object[] m_OmObjs = null;
+        static object[] s_OmObjs = null;
 
         /// <summary>
         /// Dialog is currently updating
         /// </summary>
-        static bool m_isUpdating = false;
+        static bool s_isUpdating = false;
 
         /// <summary>
         /// Eddl Object
@@ -57,8 +57,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         {
             // All listeners share this static state, so only one dialog prompt can be driven at a
             // time.
-            get { return m_DialogTransactionEddObject; }
-            set { m_DialogTransactionEddObject = value; }
+            get { return s_DialogTransactionEddObject; }
+            set { s_DialogTransactionEddObject = value; }
         }
 
         /// <summary>
@@ -66,8 +66,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static uint BuiltinCallbackEddObject
         {
-            get { return m_BuiltinCallbackEddObject; }
-            set { m_BuiltinCallbackEddObject = value; }
+            get { return s_BuiltinCallbackEddObject; }
+            set { s_BuiltinCallbackEddObject = value; }
         }
 
         /// <summary>
@@ -75,8 +75,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static string PromptTemplate
         {
-            get { return m_promptTemplate; }
-            set { m_promptTemplate = value; }
+            get { return s_promptTemplate; }
+            set { s_promptTemplate = value; }
         }
 
         /// <summary>
@@ -84,8 +84,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static object[] VarIDs
         {
-            get { return m_varIds; }
-            set { m_varIds = value; }
+            get { return s_varIds; }
+            set { s_varIds = value; }
         }
 
         /// <summary>
@@ -93,8 +93,8 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         public static object[] OmObjs
         {
-            get { return m_OmObjs; }
-            set { m_OmObjs = value; }
+            get { return s_OmObjs; }
+            set { s_OmObjs = value; }
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         {
             // The re-entrancy flag is static, so constructing any listener clears it for every
             // instance, even one that is mid-update.
-            m_isUpdating = false;
+            s_isUpdating = false;
             m_Identifier = strIdentifier;
             m_EddObject = uiEddObject;
 
@@ -132,20 +132,20 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             // The static flag blocks re-entry: setting the prompt below can raise another
             // attribute change, which would otherwise recurse. A zero dialog object means no
             // dialog is set, so nothing is updated.
-            if (!m_isUpdating && m_DialogTransactionEddObject > 0)
+            if (!s_isUpdating && s_DialogTransactionEddObject > 0)
             {
-                m_isUpdating = true;
+                s_isUpdating = true;
                 // The template is passed by ref, so the builtin may rewrite the shared static
                 // template used by every later update.
                 string strPromt = string.Empty;
                 // Call EDDB Builtin to resolve variable attribute
-                CBuiltinWrapper.EDDB_MakePromptFromParams(m_BuiltinCallbackEddObject, ref strPromt, ref m_promptTemplate, m_varIds, m_OmObjs);
+                CBuiltinWrapper.EDDB_MakePromptFromParams(s_BuiltinCallbackEddObject, ref strPromt, ref s_promptTemplate, s_varIds, s_OmObjs);
 
                 // Set Promt of Transaction Object to new value
-                CEddOMApiWrapper.EDD_SetAttributeEdit(m_DialogTransactionEddObject, "Builtin_prompt", strPromt);
+                CEddOMApiWrapper.EDD_SetAttributeEdit(s_DialogTransactionEddObject, "Builtin_prompt", strPromt);
                 // This is not in a finally block, so an exception from either call leaves the flag
                 // set and blocks all later updates.
-                m_isUpdating = false;
+                s_isUpdating = false;
             }
         }
     }
