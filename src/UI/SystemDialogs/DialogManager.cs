@@ -261,13 +261,13 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 string settingsAttributeDescription = string.Empty;
                 // The label of the settings attribute from the EDD root is used as a readable
                 // name; if the lookup fails, the line starts with an empty name.
-                CEddOMApiWrapper.EDD_GetEDDRoot(1u, ref edd);
+                CEddOMApiWrapper.EDD_GetEDDRoot(Constants.SETTINGS_OBJECT, ref edd);
                 if(edd != IntPtr.Zero)
                 {
-                    var attr = CEddlApiWrapper.EDDL_GetObject(edd, settingsAttributeName, 1u);
+                    var attr = CEddlApiWrapper.EDDL_GetObject(edd, settingsAttributeName, Constants.SETTINGS_OBJECT);
                     if(attr != IntPtr.Zero)
                     {
-                        settingsAttributeDescription = CEddlApiWrapper.EDDL_GetAttrValue(attr, EDDL_ATTRID.EDDL_ATTR_LABEL, 1u)?.ToString() ?? string.Empty;
+                        settingsAttributeDescription = CEddlApiWrapper.EDDL_GetAttrValue(attr, EDDL_ATTRID.EDDL_ATTR_LABEL, Constants.SETTINGS_OBJECT)?.ToString() ?? string.Empty;
                     }
                 }
 

@@ -64,7 +64,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 if(dialogTypeID.StartsWith("pdm_SystemDialog_Settings"))
                 {
                     // settings Dialog das einzige Objekt mit einer festen EddObj-Nummer
-                    m_hEddObjDialog = 1;
+                    m_hEddObjDialog = Constants.SETTINGS_OBJECT;
                 }
                 else
                 {
@@ -122,7 +122,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             m_eddItemDialog?.Dispose();
             // Handle 1 is shared by settings dialogs and is never deleted; 0 means nothing was
             // created.
-            if(m_hEddObjDialog > 0 && m_hEddObjDialog != 1)
+            if(m_hEddObjDialog > 0 && m_hEddObjDialog != Constants.SETTINGS_OBJECT)
             {
                 result = (mEDD_STATUS)CEddOMApiWrapper.EDD_DeleteObject(m_hEddObjDialog);
                 m_hEddObjDialog = 0;
