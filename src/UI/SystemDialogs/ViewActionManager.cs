@@ -109,7 +109,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             // Status values below zero count as errors; the collected internal error text is
             // traced only then. When the dialog object could not be created, the initial "Invalid
             // parameters" text and EDD_STS_ERR_ARGUMENT are what get reported.
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmShowAcknowledgement", sInternalErrorText);
             }
@@ -226,7 +226,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmPriorityCheckAskForContinue", sInternalErrorText);
             }
@@ -287,7 +287,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
 
                             //  Execute the dialog.
                             nStatus = CommandInterface.ExecuteCommandMethod(dialogChangeLog.EddObject, narguments, out sInternalErrorText);
-                            if (nStatus >= (mEDD_STATUS)0)
+                            if (nStatus >= mEDD_STATUS.EDD_STS_OK)
                             {
                                 // Return the user comment.
                                 sUserComment = Convert.ToString(Utilities.GetCollectionAttribute(dialogChangeLog.EddObject, narguments, "UserComment"));
@@ -303,7 +303,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmChangeLogAsksForUserComment", sInternalErrorText);
             }
@@ -359,7 +359,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectExportPrepare", sInternalErrorText);
             }
@@ -408,7 +408,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectImportPrepare", sInternalErrorText);
             }
@@ -441,7 +441,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                     RegisterProgressChangedNotify(dialogExport.EddObject, callbackProgressInfoChangedNotify);
 
                     nStatus = CommandInterface.ExecuteCommandMethod(dialogExport.EddObject, narguments, out sInternalErrorText);
-                    if (nStatus >= (mEDD_STATUS)0)
+                    if (nStatus >= mEDD_STATUS.EDD_STS_OK)
                     {
                        string eddo_exportFileName = Convert.ToString(Utilities.GetCollectionAttribute(dialogExport.EddObject, narguments, "ExportFile"));
                     }
@@ -458,7 +458,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectExport", sInternalErrorText);
             }
@@ -512,7 +512,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectImport", sInternalErrorText);
             }
@@ -554,7 +554,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectLoadToPC", sInternalErrorText);
             }
@@ -597,7 +597,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectLoadToDevice", sInternalErrorText);
             }
@@ -639,7 +639,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 }
             }
 
-            if (nStatus < (mEDD_STATUS)0)
+            if (nStatus < mEDD_STATUS.EDD_STS_OK)
             {
                 TraceWrapper.TraceError("ViewActionManager.PdmObjectUpdateDiagnostics", sInternalErrorText);
             }
