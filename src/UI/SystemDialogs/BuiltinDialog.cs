@@ -560,7 +560,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                             IntPtr hVar = Siemens.Automation.Edd.Base.EddlApiWrapper.CEddlApiWrapper.EDDL_GetObject(hRoot, oEditVar.ToString(), hView);
                             // Marks the edit variable as an editable input with read/write
                             // handling so the form accepts the user's input.
-                            Siemens.Automation.Edd.Base.EddlApiWrapper.CEddlApiWrapper.EDDL_SetAttrValue(hVar, global::EDDL_ATTRID._FLAGS, (global::EDDL_CLASS)(global::EDDL_CLASS.d_IN | global::EDDL_CLASS.d_EDIT), hView);
+                            Siemens.Automation.Edd.Base.EddlApiWrapper.CEddlApiWrapper.EDDL_SetAttrValue(hVar, global::EDDL_ATTRID._FLAGS, global::EDDL_CLASS.d_IN | global::EDDL_CLASS.d_EDIT, hView);
                             Siemens.Automation.Edd.Base.EddlApiWrapper.CEddlApiWrapper.EDDL_SetAttrValue(hVar, global::EDDL_ATTRID._HANDLING, global::EDDL_HANDLING.r_RDWR, hView);
 
                             // alten Wert holen

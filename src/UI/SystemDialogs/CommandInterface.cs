@@ -2,7 +2,6 @@ using Siemens.Automation.Edd.Base.EddOMApiWrapper;
 using System;
 using System.Collections.Generic;
 using System.Collections.Specialized;
-using System.Linq;
 
 namespace Siemens.Automation.Pdm.UI.SystemDialogs
 {
@@ -497,7 +496,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             // Exactly one command-interface collection is required. Zero or several match yields
             // an empty dictionary.
             string[] arrCommandInterface = Utilities.FindMetaObjectByPurpose(hEddObject, EDDL_CLASSID.CLASSID_COLLECTION, "PDM.System.CommandInterface");
-            if (arrCommandInterface.Count<string>() != 1)
+            if (arrCommandInterface.Length != 1)
             {
                 return new StringDictionary();
             }
@@ -516,7 +515,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
             string[] arrCommandInterface = Utilities.FindMetaObjectByPurpose(hEddObject, EDDL_CLASSID.CLASSID_METHOD, "PDM.System.CommandInterface");
             // Exactly one command-interface method must match, otherwise the status stays failed
             // and a not-found message is returned.
-            if (arrCommandInterface.Count<string>() == 1)
+            if (arrCommandInterface.Length == 1)
             {
                 // BeginInvoke is followed straight away by EndInvoke, so the caller still blocks
                 // until the method finishes, but the method runs on a thread-pool thread. Delegate
@@ -526,7 +525,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 retValue = methodDelegate.EndInvoke(result);
 
                 // determine result status value
-                if ((retValue >= 0) && dicCollection.ContainsKey("Result"))
+                if ((retValue >= mEDD_STATUS.mEDDSTATUS_OK) && dicCollection.ContainsKey("Result"))
                 {
                     object oResult = Utilities.GetCollectionAttribute(hEddObject, dicCollection, "Result");
                     // A Result that is not an int or not a defined status is treated as failure.

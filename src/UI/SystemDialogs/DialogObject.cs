@@ -166,7 +166,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
                 UIFactory.GetInstance().ShowProgressDialog(0, false);
                 IFormAdapter eddUiDialog = UIFactory.GetInstance().CreateForm(m_eddItemDialog, m_WndOwner);
                 // A null form counts as Cancel.
-                dialogResult = (DialogResult)(eddUiDialog?.DialogResult ?? DialogResult.Cancel);
+                dialogResult = eddUiDialog?.DialogResult ?? DialogResult.Cancel;
                 UIFactory.GetInstance().ShowProgressDialog(0, true);
             }
 

@@ -708,7 +708,7 @@ namespace Siemens.Automation.Pdm.UI.SystemDialogs
         /// </summary>
         private void Callback_ProgressValue()
         {
-            string var_OrderMessage = (string)Utilities.GetAttributeAsString(EddObjectDialog, ProgressInfo.MESSAGE);
+            string var_OrderMessage = Utilities.GetAttributeAsString(EddObjectDialog, ProgressInfo.MESSAGE);
             int var_OrderProgressValue = Convert.ToInt32(Utilities.GetAttribute(EddObjectDialog, ProgressInfo.VALUE));
             ProgressResult var_OrderResult = (ProgressResult)Convert.ToInt32(Utilities.GetAttribute(EddObjectDialog, ProgressInfo.RESULT));
             Callback_ProgressInfoChangedNotify?.Invoke(var_OrderMessage, var_OrderProgressValue, var_OrderResult);
